@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class ParallaxLayer : MonoBehaviour
+{
+	public float multiplier = 1;					//Used to tweak the scalar.
+
+	public bool xParallax = true;					//Does it move on the X axes?
+	public bool yParallax = true;					//Does it move on the Y axes?
+
+	public float loopAtX;							//Steps backwards when it reaches a local X position
+
+	public float lengthX;							//Move the X position by this amount when looping
+	public int randomised;
+
+	Vector3 cameraDeltaPosition;					//The difference between the camera's position last frame and the current frame.
+
+	void Start()
+	{
+		cameraDeltaPosition = Camera.main.transform.position;
+	}
+
+	void Update()
+	{
+		//Calculate the camera's position's delta
+
+		Vector3 _delta = Camera.main.transform.position - cameraDeltaPosition;
+
+		//Apply
+
+		if(xParallax) transform.position = new Vector2(
+			transform.position.x - (_delta.x * multiplier),
+			transform.position.y);
+		
+		if(yParallax) transform.position = new Vector2(
+			transform.position.x,
+			transform.position.y - (_delta.y * multiplier));
+
+		
+		//Looping
+
+		if(transform.localPosition.x < loopAtX)
+		{
+			int _randomOffset = Random.Range(-randomised, randomised);
+			transform.localPosition = new Vector2(transform.localPosition.x + (lengthX + _randomOffset), transform.localPosition.y);
+			foreach(Test _t in transform.GetComponentsInChildren<Test>())
+				_t.transform.localPosition = new Vector2(_t.transform.localPosition.x - (lengthX + _randomOffset), transform.localPosition.y);
+		}
+
+		//Buffer
+
+		cameraDeltaPosition = Camera.main.transform.position;
+	}
+}

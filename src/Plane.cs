@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Plane : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        transform.position = Vector2.zero;
+    }
+}
