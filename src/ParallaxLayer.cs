@@ -42,7 +42,7 @@ public class ParallaxLayer : MonoBehaviour
 		{
 			int _randomOffset = Random.Range(-randomised, randomised);
 			transform.localPosition = new Vector2(transform.localPosition.x + (lengthX + _randomOffset), transform.localPosition.y);
-			foreach(Test _t in transform.GetComponentsInChildren<Test>())
+			foreach(MovingObject _t in transform.GetComponentsInChildren<MovingObject>())
 				_t.transform.localPosition = new Vector2(_t.transform.localPosition.x - (lengthX + _randomOffset), transform.localPosition.y);
 		}
 
