@@ -141,6 +141,7 @@ public class AudioManager : MonoBehaviour
         _source.volume = Volume;
         _source.pitch = Pitch;
         _source.clip = _audioClip;
+        _source.loop = Loop;
         _source.Play();
 
 
