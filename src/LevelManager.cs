@@ -136,7 +136,7 @@ public class LevelManager : MonoBehaviour
 
             }
 
-            timeText.text = ts.Minutes.ToString().PadLeft(2, '0') + ":" + ts.Seconds.ToString().PadLeft(2, '0') + ":" + (Mathf.RoundToInt(ts.Milliseconds * 0.1f)).ToString().PadLeft(2, '0');
+            timeText.text = ts.Minutes.ToString().PadLeft(2, '0') + ":" + ts.Seconds.ToString().PadLeft(2, '0') + ":" + (ts.Milliseconds / 10).ToString().PadLeft(2, '0');
         }
 
         //MENU CONTROLS//
