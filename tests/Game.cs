@@ -25,6 +25,7 @@ public abstract class Game : IDisposable
         Console.SetOut(output);
         LevelManager.gamePaused = true;
         LevelManager.gameOver = false;
+        SocialManager.loginSuccessful = false;
         CharacterProfiles.firstRan = true;
         CharacterProfiles.characterDetails.Clear();
         Time.timeScale = 1;

@@ -123,6 +123,8 @@ public class JobTests : Game
         Assert.Equal((metres * 10 + score).ToString(), Text("Summary Final"));
         Assert.Equal("NEW BEST!", Text("Summary Best"));
         Assert.Contains("bestScore=" + (metres * 10 + score), Saved);
+        Run("wait 1");
+        Assert.Contains("♪ punch_grit_wet_impact_02 (volume 1, pitch 1.25)", Output);
     }
 
     [Fact]

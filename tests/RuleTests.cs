@@ -217,9 +217,16 @@ public class RuleTests : Game
     {
         StartRunning();
         Transform layer = Find("Parallax 1").transform, hill = layer.GetChild(0);
-        float start = layer.position.x;
-        Assert.True(Until(() => layer.position.x > start));
-        Assert.True(Until(() => hill.localPosition.x < 0));
+        float layerX = layer.position.x, hillX = hill.position.x, hillStep = 0;
+        Assert.True(Until(() =>
+        {
+            bool looped = layer.position.x > layerX + 30;
+            hillStep = Mathf.Max(hillStep, Mathf.Abs(hill.position.x - hillX));
+            layerX = layer.position.x;
+            hillX = hill.position.x;
+            return looped;
+        }));
+        Assert.True(hillStep < 1);
     }
 
     [Fact]
