@@ -59,6 +59,15 @@ public abstract class Game : IDisposable
         return condition();
     }
 
+    // The run ends this long after now: the summary shows then, not before.
+    protected static void SummaryAfter(float seconds)
+    {
+        Run("wait " + (seconds - 0.1f));
+        Assert.False(Shown("Game Summary"));
+        Run("wait 0.2");
+        Assert.True(Shown("Game Summary"));
+    }
+
     protected static GameObject Find(string name) => Program.Find(name);
     protected static string Text(string name) => Find(name).GetComponent<Text>().text;
     protected static bool Shown(string name) => Find(name).activeInHierarchy;

@@ -105,10 +105,7 @@ public class JobTests : Game
         Assert.True(Until(() => Player.dead));
         Assert.True(Player.transform.position.y < -7);
         Assert.Contains("♪ Splash", Output);
-        Run("wait 0.9");
-        Assert.False(Shown("Game Summary"));
-        Run("wait 0.2");
-        Assert.True(Shown("Game Summary"));
+        SummaryAfter(1);
     }
 
     [Fact]

@@ -116,10 +116,7 @@ public class RuleTests : Game
         Assert.Contains("♪ Backspin", Output);
         Assert.False(Player.GetComponent<BoxCollider2D>().enabled);
         Assert.Equal(180, Player.GetComponent<Rigidbody2D>().angularVelocity);
-        Run("wait 1.9");
-        Assert.False(Shown("Game Summary"));
-        Run("wait 0.2");
-        Assert.True(Shown("Game Summary"));
+        SummaryAfter(2);
     }
 
     [Fact]
