@@ -43,7 +43,7 @@ public class ParallaxLayer : MonoBehaviour
 			int _randomOffset = Random.Range(-randomised, randomised);
 			transform.localPosition = new Vector2(transform.localPosition.x + (lengthX + _randomOffset), transform.localPosition.y);
 			foreach(MovingObject _t in transform.GetComponentsInChildren<MovingObject>())
-				_t.transform.localPosition = new Vector2(_t.transform.localPosition.x - (lengthX + _randomOffset), transform.localPosition.y);
+				_t.transform.localPosition = new Vector2(_t.transform.localPosition.x - (lengthX + _randomOffset), _t.transform.localPosition.y);
 		}
 
 		//Buffer

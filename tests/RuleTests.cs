@@ -214,7 +214,7 @@ public class RuleTests : Game
     {
         StartRunning();
         Transform layer = Find("Parallax 1").transform, hill = layer.GetChild(0);
-        float layerX = layer.position.x, hillX = hill.position.x, hillStep = 0;
+        float layerX = layer.position.x, hillX = hill.position.x, hillY = hill.localPosition.y, hillStep = 0;
         Assert.True(Until(() =>
         {
             bool looped = layer.position.x > layerX + 30;
@@ -224,6 +224,7 @@ public class RuleTests : Game
             return looped;
         }));
         Assert.True(hillStep < 1);
+        Assert.Equal(hillY, hill.localPosition.y);
     }
 
     [Fact]
