@@ -200,7 +200,7 @@ public class Player : MonoBehaviour
             rb.velocity = new Vector2(rb.velocity.x, 0);
         }
         fallen = false;
-        rb.bodyType = RigidbodyType2D.Static;
+        rb.bodyType = RigidbodyType2D.Kinematic;
         rb.gravityScale = 0;
         SetAnimationCondition("Jumping");
     }

@@ -101,8 +101,10 @@ public class RuleTests : Game
         Player.CollectCoin();
         Assert.True(Popup("150 Scrolls!"));
         Assert.True(Shown("Cloud"));
-        Assert.Equal(RigidbodyType2D.Static, Player.GetComponent<Rigidbody2D>().bodyType);
-        Run("wait 5.1");
+        Vector3 start = Player.transform.position;
+        Run("wait 4.9");
+        Assert.True(Player.transform.position.y > start.y + 3 && Player.transform.position.x > start.x + 10);
+        Run("wait 0.2");
         Assert.False(Shown("Cloud"));
     }
 

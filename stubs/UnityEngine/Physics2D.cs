@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine: plain 2D physics. Bodies fall, slow by their drag and move by their
 // velocity; a body coming down onto a solid axis-aligned box rests on its top; triggers report entry.
+// A kinematic body moves by its velocity alone and passes through solids.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
@@ -31,9 +32,10 @@ namespace UnityEngine
 
         internal void Step(float dt, List<Collider2D> colliders)
         {
-            if (bodyType != RigidbodyType2D.Dynamic || sleeping)
+            if (bodyType == RigidbodyType2D.Static || sleeping)
                 return;
-            v = (v + new Vector2(0, -9.81f * gravityScale * dt) + force * dt) * (1 / (1 + drag * dt));
+            if (bodyType == RigidbodyType2D.Dynamic)
+                v = (v + new Vector2(0, -9.81f * gravityScale * dt) + force * dt) * (1 / (1 + drag * dt));
             force = Vector2.zero;
             transform.position += (Vector3)(v * dt);
             if (!freezeRotation)
@@ -52,7 +54,7 @@ namespace UnityEngine
                     if (other.isTrigger)
                         inside.Add(other);
                     // Rests on the top when it came down onto it, not when it has sunk in.
-                    else if (b.yMax - a.yMin <= Mathf.Abs(v.y * dt) + 0.1f && v.y <= 0)
+                    else if (bodyType == RigidbodyType2D.Dynamic && b.yMax - a.yMin <= Mathf.Abs(v.y * dt) + 0.1f && v.y <= 0)
                     {
                         transform.position += new Vector3(0, b.yMax - a.yMin);
                         v = new Vector2(v.x, 0);
