@@ -218,7 +218,7 @@ public class Player : MonoBehaviour
             LevelManager.instance.jumpTutorial.SetActive(false);
         }
         bool flag = false;
-        if (currentJump < maxJump)
+        if (currentJump < maxJump && !trick && cloudTimer <= 0)
         {
             Jump();
             jumpHeld = true;
@@ -248,6 +248,7 @@ public class Player : MonoBehaviour
             {
                 attemptingToJump = true;
                 jumpAttemptTime = 0.2f;
+                Invoke("JumpDown", Time.deltaTime);
             }
         }
     }
