@@ -96,6 +96,7 @@ public class AudioManager : MonoBehaviour
             if (activeAudio[_i] != null)
             {
                 activeAudio[_i].Stop();
+                Destroy(activeAudio[_i]);
             }
         }
 
