@@ -77,7 +77,7 @@ public class JobTests : Game
         Assert.Contains("♪ Trick", Output);
         Assert.Contains("Trick Complete", Output);
         Assert.Equal("30", Text("Score"));
-        Assert.Contains(Engine.All<ScoreDisplay>(), d => d.title.text == "Flippin' Ace!" || d.title.text.EndsWith("!") && d.value.text == "+30");
+        Assert.Contains(Engine.All<ScoreDisplay>(), d => d.title.text.EndsWith("!") && d.value.text == "+30");
     }
 
     [Fact]
