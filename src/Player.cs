@@ -63,8 +63,8 @@ public class Player : MonoBehaviour
         powerUpButton.SetActive(false);
         var emission = chipSpiceParticles.emission;
         emission.rateOverDistanceMultiplier = 0;
-        var emissionT = spiceFogParticles.emission;
-        emissionT.rateOverDistanceMultiplier = 0;
+        var fogEmission = spiceFogParticles.emission;
+        fogEmission.rateOverDistanceMultiplier = 0;
         UpdatePlayerStats();
     }
 
@@ -177,8 +177,8 @@ public class Player : MonoBehaviour
         currentJump = 0;
         var emission = chipSpiceParticles.emission;
         emission.rateOverDistanceMultiplier = 1;
-        var emissionT = spiceFogParticles.emission;
-        emissionT.rateOverDistanceMultiplier = 1;
+        var fogEmission = spiceFogParticles.emission;
+        fogEmission.rateOverDistanceMultiplier = 1;
         Invoke("StopSpiceParticles", 1);
         AudioManager.instance.Play("Chip Spice Use");
     }
@@ -187,8 +187,8 @@ public class Player : MonoBehaviour
     {
         var emission = chipSpiceParticles.emission;
         emission.rateOverDistanceMultiplier = 0;
-        var emissionT = spiceFogParticles.emission;
-        emissionT.rateOverDistanceMultiplier = 0;
+        var fogEmission = spiceFogParticles.emission;
+        fogEmission.rateOverDistanceMultiplier = 0;
     }
 
     public void Cloud()
@@ -217,20 +217,20 @@ public class Player : MonoBehaviour
             Time.timeScale = 1;
             LevelManager.instance.jumpTutorial.SetActive(false);
         }
-        bool flag = false;
+        bool jumped = false;
         if (currentJump < maxJump && !trick && cloudTimer <= 0)
         {
             Jump();
             jumpHeld = true;
             currentJump += 1;
             currentJumpLength = 0;
-            flag = true;
+            jumped = true;
         }
         //Double jump
         //Attempt to jump very soon before landing
         //Let players jump if they're close but haven't made it yet
 
-        if (!flag)
+        if (!jumped)
         {
             if (attemptingToJump)
             {
@@ -529,8 +529,8 @@ public class Player : MonoBehaviour
             AudioManager.instance.Play("Failed Trick", 0.5f, Random.Range(0.9f, 1.1f));
         }
 
-        var emissionModuleThis = runningTrail.emission;
-        emissionModuleThis.rateOverDistance = 2;
+        var emissionModule = runningTrail.emission;
+        emissionModule.rateOverDistance = 2;
 
         CancelInvoke("CheckFalling");
         fallPending = false;
