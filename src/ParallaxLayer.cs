@@ -12,18 +12,18 @@ public class ParallaxLayer : MonoBehaviour
 	public float lengthX;							//Move the X position by this amount when looping
 	public int randomised;
 
-	Vector3 cameraDeltaPosition;					//The difference between the camera's position last frame and the current frame.
+	Vector3 lastCameraPosition;						//The camera's position last frame.
 
 	void Start()
 	{
-		cameraDeltaPosition = Camera.main.transform.position;
+		lastCameraPosition = Camera.main.transform.position;
 	}
 
 	void Update()
 	{
 		//Calculate the camera's position's delta
 
-		Vector3 _delta = Camera.main.transform.position - cameraDeltaPosition;
+		Vector3 _delta = Camera.main.transform.position - lastCameraPosition;
 
 		//Apply
 
@@ -48,6 +48,6 @@ public class ParallaxLayer : MonoBehaviour
 
 		//Buffer
 
-		cameraDeltaPosition = Camera.main.transform.position;
+		lastCameraPosition = Camera.main.transform.position;
 	}
 }

@@ -21,8 +21,8 @@ public class Player : MonoBehaviour
     private bool trick;
     private int consecutiveTricks;
     private Transform currentRailing;
-    private float gravityDelta;
-    private float yVelocityDelta;
+    private float defaultGravity;
+    private float lastYVelocity;
 
     public bool dead;
     public float coinSequence;
@@ -58,7 +58,7 @@ public class Player : MonoBehaviour
     {
         ani = GetComponent<Animator>();
         rb = GetComponent<Rigidbody2D>();
-        gravityDelta = rb.gravityScale;
+        defaultGravity = rb.gravityScale;
         instance = this;
         powerUpButton.SetActive(false);
         var emission = chipSpiceParticles.emission;
@@ -106,7 +106,7 @@ public class Player : MonoBehaviour
             {
                 cloud.SetActive(false);
                 rb.bodyType = RigidbodyType2D.Dynamic;
-                rb.gravityScale = gravityDelta;
+                rb.gravityScale = defaultGravity;
                 currentJump = 0;
             }
         }
@@ -404,7 +404,7 @@ public class Player : MonoBehaviour
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(Vector3.zero), Time.deltaTime * 5);
         }
 
-        yVelocityDelta = rb.velocity.y;
+        lastYVelocity = rb.velocity.y;
     }
 
     void Jump(bool Super = false)
@@ -413,7 +413,7 @@ public class Player : MonoBehaviour
         {
             return;
         }
-        rb.gravityScale = gravityDelta;
+        rb.gravityScale = defaultGravity;
         SetAnimationCondition("Jumping");
         if (fallen)
         {
@@ -497,7 +497,7 @@ public class Player : MonoBehaviour
                 SetAnimationCondition("Running");
             }
             currentRailing = null;
-            rb.gravityScale = gravityDelta;
+            rb.gravityScale = defaultGravity;
             var main = runningTrail.main;
             main.startColor = Color.white;
         }
@@ -505,7 +505,7 @@ public class Player : MonoBehaviour
         inAir = false;
         currentJump = 0;
 
-        if (yVelocityDelta < -5)
+        if (lastYVelocity < -5)
         {
             Debug.Log("Burst particles");
             jumpParticles.time = 0;
@@ -581,7 +581,7 @@ public class Player : MonoBehaviour
             var emissionModule = runningTrail.emission;
             emissionModule.rateOverDistance = 0;
             currentRailing = null;
-            rb.gravityScale = gravityDelta;
+            rb.gravityScale = defaultGravity;
         }
     }
 
