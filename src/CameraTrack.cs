@@ -40,7 +40,7 @@ public class CameraTrack : MonoBehaviour
             background = transform.Find("Background");
 
             targetAspect = 16.0f / 9.0f;
-            currentAspect = (float)Screen.width / (float)Screen.height;
+            currentAspect = (float)Screen.width / Screen.height;
 
             minCameraSize = 6f * (targetAspect / currentAspect);
             targetCamera.orthographicSize = Mathf.Clamp(3f * (targetAspect / currentAspect), 3f, 4.5f);

@@ -112,7 +112,7 @@ public class LevelManager : MonoBehaviour
 
             //Distance
 
-            distanceText.text = Mathf.RoundToInt((Player.instance.transform.localPosition.x + 5.42f)) + " m";
+            distanceText.text = Mathf.RoundToInt(Player.instance.transform.localPosition.x + 5.42f) + " m";
 
             if (this.time <= 0) {
 
@@ -173,8 +173,8 @@ public class LevelManager : MonoBehaviour
 
         gameSummary.GetComponent<GameSummary>().score.text = "+" + score.ToString();
         gameSummary.GetComponent<GameSummary>().distance.text = "Distance: " + distanceText.text;
-        gameSummary.GetComponent<GameSummary>().distanceScore.text = "+" + (Mathf.RoundToInt((Player.instance.transform.localPosition.x + 5.42f)) * 10).ToString();
-        gameSummary.GetComponent<GameSummary>().final.text = ((Mathf.RoundToInt((Player.instance.transform.localPosition.x + 5.42f))*10) + score).ToString();
+        gameSummary.GetComponent<GameSummary>().distanceScore.text = "+" + (Mathf.RoundToInt(Player.instance.transform.localPosition.x + 5.42f) * 10).ToString();
+        gameSummary.GetComponent<GameSummary>().final.text = ((Mathf.RoundToInt(Player.instance.transform.localPosition.x + 5.42f)*10) + score).ToString();
 
         if(int.Parse(gameSummary.GetComponent<GameSummary>().final.text) > bestScore){
             bestScore = int.Parse(gameSummary.GetComponent<GameSummary>().final.text);

@@ -744,13 +744,13 @@ public class Player : MonoBehaviour
     public void UpdatePlayerStats()
     {
 
-        movementSpeed = System.Int32.Parse((CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][1]));
+        movementSpeed = int.Parse(CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][1]);
         movementSpeed = 7.5f + (2.5f * (movementSpeed * 0.1f));
 
-        jumpHeight = System.Int32.Parse((CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][2]));
+        jumpHeight = int.Parse(CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][2]);
         jumpHeight = 8.5f + (3.5f * (jumpHeight * 0.1f));
 
-        trickMultiplier = float.Parse((CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][3]));
+        trickMultiplier = float.Parse(CharacterProfiles.characterDetails[CharacterProfiles.characterSelected][3]);
         transform.Find("Player Sprite").GetChild(0).GetComponent<SpriteRenderer>().sprite = CharacterProfiles.instance.charactersInGame[CharacterProfiles.characterSelected];
     }
 }

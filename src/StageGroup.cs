@@ -34,8 +34,7 @@ public class StageGroup : MonoBehaviour
                         if (t[i].GetComponent<SpriteRenderer>().isVisible)
                         {
                             t[i].transform.parent = StageSpawner.instance.currentStage.transform.Find("Objects");
-                            Debug.Log
-                            ("Setting new parent.");
+                            Debug.Log("Setting new parent.");
                         }
                     }
                 }
