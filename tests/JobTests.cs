@@ -10,7 +10,7 @@ using Xunit;
 public class JobTests : Game
 {
     [Fact]
-    public void J01_PlayButtonStartsTheRun()
+    public void PlayButtonStartsTheRun()
     {
         Start();
         Run("click \"Main Menu\" MainMenuPlay", "wait 2.9");
@@ -27,7 +27,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J02_ClockCountsDownAndEndsTheRun()
+    public void ClockCountsDownAndEndsTheRun()
     {
         StartRunning();
         Assert.Matches("^01:2[0-9]:[0-9][0-9]$", Text("Time"));
@@ -46,7 +46,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J03_JumpTwiceButNotThrice()
+    public void JumpTwiceButNotThrice()
     {
         StartRunning();
         Run("key UpArrow", "wait 0.2", "key UpArrow", "wait 0.1", "key UpArrow");
@@ -57,7 +57,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J04_SlideOnTheGroundKickInTheAir()
+    public void SlideOnTheGroundKickInTheAir()
     {
         StartRunning();
         Run("hold DownArrow", "wait 0.1");
@@ -70,7 +70,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J05_TrickScoresWhenItCompletesInTheAir()
+    public void TrickScoresWhenItCompletesInTheAir()
     {
         StartRunning();
         Run("key T", "wait 0.6");
@@ -81,7 +81,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J06_BouncePadThrowsUpOntoTheRail()
+    public void BouncePadThrowsUpOntoTheRail()
     {
         StartRunning();
         Assert.True(Until(() => Output.Contains("♪ Trampoline")));
@@ -91,7 +91,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J07_CoinsAddTheirValueWithRisingPitch()
+    public void CoinsAddTheirValueWithRisingPitch()
     {
         StartRunning();
         Assert.True(Until(() => Text("Score") == "30"));
@@ -99,7 +99,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J08_WaterEndsTheRun()
+    public void WaterEndsTheRun()
     {
         StartRunning();
         Assert.True(Until(() => Player.dead));
@@ -109,7 +109,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J09_SummaryShowsTheScoresAndSavesTheBest()
+    public void SummaryShowsTheScoresAndSavesTheBest()
     {
         StartRunning();
         Until(() => Shown("Game Summary"));
@@ -125,7 +125,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J10_ScorePopupShowsUnderTheWorldCanvasThenGoes()
+    public void ScorePopupShowsUnderTheWorldCanvasThenGoes()
     {
         StartRunning();
         Level.AddScore(10, "More time!");
@@ -139,7 +139,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J11_TutorialSlowsTimeUntilJumpAndSlide()
+    public void TutorialSlowsTimeUntilJumpAndSlide()
     {
         Start();
         Run("key Space");
@@ -157,7 +157,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J12_ChoosingAnUnlockedCharacter()
+    public void ChoosingAnUnlockedCharacter()
     {
         Start("skinUnlocked3=1");
         Run("click Canvas DisplayPanel \"Character Select\"", "wait 0.4");
@@ -173,7 +173,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J13_PanelSwapsAfterItsExitClip()
+    public void PanelSwapsAfterItsExitClip()
     {
         Start();
         Run("click Canvas DisplayPanel \"Character Select\"", "wait 0.25");
@@ -185,7 +185,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J14_NamedSoundsPlayWithTheirVolumeAndPitch()
+    public void NamedSoundsPlayWithTheirVolumeAndPitch()
     {
         Start();
         AudioSource source = AudioManager.instance.Play("Trick", 0.5f, 1.2f);
@@ -196,7 +196,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J15_CameraFollowsAndZoomsOutForTheRun()
+    public void CameraFollowsAndZoomsOutForTheRun()
     {
         StartRunning();
         Camera camera = Camera.main;
@@ -209,7 +209,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J16_CourseGoesOnGroupByGroup()
+    public void CourseGoesOnGroupByGroup()
     {
         StartRunning();
         Transform firstEnd = Find("Stage 0").GetComponent<StageGroup>().endPoint.transform;
@@ -221,7 +221,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J17_OneLocationAndTheTutorialSky()
+    public void OneLocationAndTheTutorialSky()
     {
         Start();
         Run("wait 0.1");
@@ -233,7 +233,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J18_FinalScoreReachesTheLeaderboard()
+    public void FinalScoreReachesTheLeaderboard()
     {
         StartRunning();
         Assert.True(SocialManager.loginSuccessful);
@@ -243,7 +243,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J19_PlayAgainReturnsToTheMenuWithTheBest()
+    public void PlayAgainReturnsToTheMenuWithTheBest()
     {
         StartRunning();
         Until(() => Shown("Game Summary"));
@@ -256,7 +256,7 @@ public class JobTests : Game
     }
 
     [Fact]
-    public void J20_PlayGamesStatusAndPlayer()
+    public void PlayGamesStatusAndPlayer()
     {
         Assert.True(CommonTypesUtil.StatusIsSuccess(ResponseStatus.Success));
         Assert.False(CommonTypesUtil.StatusIsSuccess(ResponseStatus.Failure));
